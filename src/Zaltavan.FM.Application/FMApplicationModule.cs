@@ -1,10 +1,8 @@
 using Microsoft.Extensions.DependencyInjection;
 using Zaltavan.FM.Accounts;
 using Zaltavan.FM.Shared;
-using Zaltavan.FM.EntryTypes;
 using Volo.Abp.Account;
 using Volo.Abp.Gdpr;
-using Volo.Abp.Account.Admin;
 using Volo.Abp.AuditLogging;
 using Volo.Abp.FeatureManagement;
 using Volo.Abp.Identity;
@@ -18,11 +16,6 @@ using Volo.Abp.TextTemplateManagement;
 using Volo.Saas.Host;
 using EasyAbp.FileManagement;
 using Microsoft.Extensions.DependencyInjection.Extensions;
-using Volo.Abp.Application;
-using EasyAbp.FileManagement.Containers;
-using Zaltavan.FM.Holidays;
-using Zaltavan.FM.Projects;
-using Zaltavan.FM.Slips;
 
 namespace Zaltavan.FM;
 

@@ -23,7 +23,6 @@ public abstract class EpPlusExcelExporterBase : FMAppService, ITransientDependen
 
     protected async Task<FileDto> CreateExcelPackageAsync(string fileName, Action<ExcelPackage> creator)
     {
-        ExcelPackage.LicenseContext = LicenseContext.Commercial;
         var file = new FileDto(fileName, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
         using (var excelPackage = new ExcelPackage())
         {

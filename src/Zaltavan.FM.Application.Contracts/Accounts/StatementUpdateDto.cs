@@ -1,0 +1,22 @@
+using System;
+
+namespace Zaltavan.FM.Accounts;
+
+public class StatementUpdateDto
+{
+    public string? Name { get; set; }
+    public string? Alias { get; set; }
+    public string? DisplayName { get; set; }
+    public DateTime BeginTime { get; set; }
+    public DateTime EndTime { get; set; }
+    public string? SerialNumber { get; set; }
+    public string? Currency { get; set; }
+    public decimal BeginningBalance { get; set; }
+    public decimal EndingBalance { get; set; }
+    public decimal IncomeTotal { get; set; }
+    public decimal ExpenseTotal { get; set; }
+    public decimal Balance { get; set; }
+    public int StatementType { get; set; }
+    public string? Description { get; set; }
+    public DateTime StatementDate { get; set; }
+}

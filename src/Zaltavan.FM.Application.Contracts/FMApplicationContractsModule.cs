@@ -1,0 +1,8 @@
+using Volo.Abp.Modularity;
+
+namespace Zaltavan.FM;
+
+[DependsOn(typeof(FMDomainSharedModule))]
+public class FMApplicationContractsModule : AbpModule
+{
+}

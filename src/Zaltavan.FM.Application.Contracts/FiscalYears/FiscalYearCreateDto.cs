@@ -1,0 +1,14 @@
+using System;
+
+namespace Zaltavan.FM.FiscalYears;
+
+public class FiscalYearCreateDto
+{
+    public string? Name { get; set; }
+    public string? Alias { get; set; }
+    public string? DisplayName { get; set; }
+    public string? Code { get; set; }
+    public DateTime StartDate { get; set; }
+    public DateTime EndDate { get; set; }
+    public bool IsActive { get; set; }
+}

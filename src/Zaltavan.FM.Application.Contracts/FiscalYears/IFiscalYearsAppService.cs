@@ -1,0 +1,19 @@
+using System;
+using System.Threading.Tasks;
+using Volo.Abp.Application.Dtos;
+using Volo.Abp.Application.Services;
+
+namespace Zaltavan.FM.FiscalYears;
+
+public interface IFiscalYearsAppService : IApplicationService
+{
+    Task<PagedResultDto<FiscalYearDto>> GetListAsync(GetFiscalYearsInput input);
+
+    Task<FiscalYearDto> GetAsync(Guid id);
+
+    Task DeleteAsync(Guid id);
+
+    Task<FiscalYearDto> CreateAsync(FiscalYearCreateDto input);
+
+    Task<FiscalYearDto> UpdateAsync(Guid id, FiscalYearUpdateDto input);
+}

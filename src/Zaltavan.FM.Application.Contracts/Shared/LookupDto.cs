@@ -1,0 +1,7 @@
+namespace Zaltavan.FM.Shared;
+
+public class LookupDto<TKey>
+{
+    public TKey Id { get; set; } = default!;
+    public string? DisplayName { get; set; }
+}

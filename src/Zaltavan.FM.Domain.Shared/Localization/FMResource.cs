@@ -1,0 +1,8 @@
+using Volo.Abp.Localization;
+
+namespace Zaltavan.FM.Localization;
+
+[LocalizationResourceName("FM")]
+public class FMResource
+{
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Threading.Tasks;
+using Volo.Abp.Domain.Services;
+
+namespace Zaltavan.FM.Charges;
+
+public class AccountBookChargeItemMappingManager : DomainService
+{
+    private readonly IAccountBookChargeItemMappingRepository _accountBookChargeItemMappingRepository;
+
+    public AccountBookChargeItemMappingManager(IAccountBookChargeItemMappingRepository accountBookChargeItemMappingRepository)
+    {
+        _accountBookChargeItemMappingRepository = accountBookChargeItemMappingRepository;
+    }
+
+    public virtual async Task<bool> IsExistingAsync(Guid accountBookId, Guid chargeItemId, Guid? tenantId)
+    {
+        var accountBookChargeItemMapping = await _accountBookChargeItemMappingRepository.FirstOrDefaultAsync(x =>
+            x.AccountBookId == accountBookId && x.ChargeItemId == chargeItemId && x.TenantId == tenantId);
+
+        return accountBookChargeItemMapping != null;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Threading.Tasks;
+
+namespace Zaltavan.FM.Charges;
+
+public interface IChargeItemManager
+{
+    Task<string> GetNewSerialNumber(Guid? tenantId, Guid? chargeCategoryId);
+}
