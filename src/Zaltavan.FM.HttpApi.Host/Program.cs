@@ -59,6 +59,7 @@ app.MapPost("/api/fm/{service}/{method}", async (string service, string method, 
     var parameters = interfaceMethod.GetParameters();
     var implementationMethod = appService.GetType().GetMethod(interfaceMethod.Name, parameters.Select(p => p.ParameterType).ToArray())!;
 
+    // Sign-in stand-in (the auth server is not rebuilt): the X-User header names the signed-in user.
     var user = users.FirstOrDefault(u => u.UserName == http.Request.Headers["X-User"].ToString());
     var identityUser = user == null ? null : await http.RequestServices.GetRequiredService<IRepository<IdentityUser, Guid>>()
         .FirstOrDefaultAsync(x => x.UserName == user.UserName);
