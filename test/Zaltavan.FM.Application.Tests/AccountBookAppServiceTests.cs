@@ -50,7 +50,7 @@ public class AccountBookAppServiceTests : IClassFixture<FMTestFixture>
     }
 
     [Fact]
-    public async Task Update_changes_fields_and_relations_and_empty_lists_fail_on_null_partner()
+    public async Task Update_changes_fields_and_relations_and_empty_lists_drop_all_relations()
     {
         var names = await Books("P1", "P2", "C1");
         var ids = names.Keys.ToArray();
@@ -63,9 +63,9 @@ public class AccountBookAppServiceTests : IClassFixture<FMTestFixture>
         Assert.Equal("B2", (await Service.GetAsync(book.Id)).Name);
         Assert.Equal(new[] { "B>C1:children", "B>P2:children", "P2>B:parent" }, await Relations(book.Id, names));
 
-        await Assert.ThrowsAsync<ArgumentNullException>(() => Service.UpdateAsync(book.Id, new AccountBookUpdateDto { Name = "B3" }));
+        await Service.UpdateAsync(book.Id, new AccountBookUpdateDto { Name = "B3" });
         Assert.Equal("B3", (await Service.GetAsync(book.Id)).Name);
-        Assert.Equal(3, (await Relations(book.Id, names)).Length);
+        Assert.Empty(await Relations(book.Id, names));
     }
 
     [Fact]

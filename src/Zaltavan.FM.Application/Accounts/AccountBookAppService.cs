@@ -257,7 +257,7 @@ public class AccountBookAppService :
             {
                 var children = await _accountBookRelationRepository.FirstOrDefaultAsync(x=>x.MasterId == accountBook.Id && x.SlaveId == item.SlaveId
                  && x.RelationType == AccountBookRelationType.parent);
-                accountBookRelationsToDel.Add(children);
+                if (children != null) accountBookRelationsToDel.Add(children);
             }
         }
 
@@ -328,7 +328,7 @@ public class AccountBookAppService :
             {
                 var children = await _accountBookRelationRepository.FirstOrDefaultAsync(x => x.MasterId == item.SlaveId && x.SlaveId == accountBook.Id
                  && x.RelationType == AccountBookRelationType.children);
-                accountBookRelationsToDel.Add(children);
+                if (children != null) accountBookRelationsToDel.Add(children);
             }
         }
 
