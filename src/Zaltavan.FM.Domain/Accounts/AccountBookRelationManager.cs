@@ -36,11 +36,6 @@ public class AccountBookRelationManager : DomainService
         accountBookRelation.SlaveId = slaveId;
         accountBookRelation.RelationType = relationType;
 
-        if (concurrencyStamp != null)
-        {
-            accountBookRelation.ConcurrencyStamp = concurrencyStamp;
-        }
-
         return await _accountBookRelationRepository.UpdateAsync(accountBookRelation);
     }
 }

@@ -33,11 +33,6 @@ public class AttachmentManager : DomainService
         attachment.DisplayOrder = displayOrder;
         attachment.MimeType = mimeType;
 
-        if (concurrencyStamp != null)
-        {
-            attachment.ConcurrencyStamp = concurrencyStamp;
-        }
-
         return await _attachmentRepository.UpdateAsync(attachment);
     }
 }
