@@ -44,7 +44,7 @@ public class StatementItemAppServiceTests : IClassFixture<FMTestFixture>
         var read = await Service.GetAsync(item.Id);
         Assert.Equal(("rent May", 9m), (read.Summary, read.DebitAmount));
         var withNavigation = await Service.GetWithNavigationPropertiesAsync(item.Id);
-        Assert.Equal(method, withNavigation.StatementItem.TransactionMethodId);
+        Assert.Equal((method, "clerk"), (withNavigation.StatementItem.TransactionMethodId, withNavigation.TransactionOperator!.UserName));
 
         var list = await Service.GetListAsync(new GetStatementItemsInput { StatementId = statementId, FilterText = "rent", TransactionMethodId = method, DebitAmountMin = 9m });
         Assert.Equal(1, list.TotalCount);

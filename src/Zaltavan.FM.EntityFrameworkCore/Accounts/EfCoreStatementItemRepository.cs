@@ -5,6 +5,7 @@ using System.Linq.Dynamic.Core;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
+using Volo.Abp.Identity;
 using Zaltavan.FM.EntityFrameworkCore;
 
 namespace Zaltavan.FM.Accounts;
@@ -18,9 +19,11 @@ public class EfCoreStatementItemRepository : EfCoreRepository<FMDbContext, State
 
     public virtual async Task<StatementItemWithNavigationProperties> GetWithNavigationPropertiesAsync(Guid id)
     {
+        var statementItem = await GetAsync(id);
         return new StatementItemWithNavigationProperties
         {
-            StatementItem = await GetAsync(id)
+            StatementItem = statementItem,
+            TransactionOperator = await (await GetDbContextAsync()).Set<IdentityUser>().FindAsync(statementItem.TransactionOperatorId)
         };
     }
 

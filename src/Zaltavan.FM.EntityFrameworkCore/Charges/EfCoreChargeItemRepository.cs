@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using Volo.Abp.Domain.Entities;
 using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
+using Volo.Abp.Identity;
 using Zaltavan.FM.EntityFrameworkCore;
 
 namespace Zaltavan.FM.Charges;
@@ -20,7 +21,19 @@ public class EfCoreChargeItemRepository : EfCoreRepository<FMDbContext, ChargeIt
     public virtual async Task<ChargeItemWithNavigationProperties> GetWithNavigationPropertiesAsync(Guid id)
     {
         var query = await GetQueryForNavigationPropertiesAsync((await GetQueryableAsync()).Where(e => e.Id == id));
-        return await query.FirstOrDefaultAsync() ?? throw new EntityNotFoundException(typeof(ChargeItem), id);
+        var result = await query.FirstOrDefaultAsync() ?? throw new EntityNotFoundException(typeof(ChargeItem), id);
+        var users = (await GetDbContextAsync()).Set<IdentityUser>();
+        var chargeItem = result.ChargeItem;
+        result.Payer = await users.FindAsync(chargeItem.PayerId);
+        result.Payee = await users.FindAsync(chargeItem.PayeeId);
+        result.OperatorUser = await users.FindAsync(chargeItem.OperatorId);
+        result.Verifier = await users.FindAsync(chargeItem.VerifierId);
+        result.Cashier = await users.FindAsync(chargeItem.CashierId);
+        result.Clerk = await users.FindAsync(chargeItem.ClerkId);
+        result.AccountingSupervisor = await users.FindAsync(chargeItem.AccountingSupervisorId);
+        result.Creator = await users.FindAsync(chargeItem.CreatorId);
+        result.Modifier = await users.FindAsync(chargeItem.LastModifierId);
+        return result;
     }
 
     public virtual async Task<List<ChargeItemWithNavigationProperties>> GetListWithNavigationPropertiesAsync(
