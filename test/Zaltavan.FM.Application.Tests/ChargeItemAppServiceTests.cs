@@ -103,7 +103,7 @@ public class ChargeItemAppServiceTests(FMTestFixture fixture) : IClassFixture<FM
 
         var row = Assert.Single((await Service.GetListAsync(new() { Name = "Nav item" })).Items);
         Assert.Equal(("Nav cash", "Cat NV", "Nav book"), (row.PaymentMethod!.Name, row.ChargeCategory!.Name, Assert.Single(row.AccountBooks).Name));
-        static IEnumerable<Guid> UserIds(ChargeItemWithNavigationPropertiesDto x) => new[] { x.Creator, x.OperatorUser, x.Payer, x.Payee, x.Verifier, x.Cashier, x.Clerk, x.AccountingSupervisor, x.Modifier }.Select(x => x!.Id);
+        static IEnumerable<Guid> UserIds(ChargeItemWithNavigationPropertiesDto x) => new[] { x.Creator, x.OperatorUser, x.Payer, x.Payee, x.Verifier, x.Cashier, x.Clerk, x.AccountingSupervisor, x.Modifier }.Select(user => user!.Id);
         Assert.Equal(users.Prepend(users[0]).Select(x => x.Id), UserIds(row));
         var single = await Service.GetWithNavigationPropertiesAsync(item.Id);
         Assert.Equal("Cat NV", single.ChargeCategory!.Name);
