@@ -46,7 +46,7 @@ public class AccountBookAppServiceTests : IClassFixture<FMTestFixture>
         names[book.Id] = "B";
 
         Assert.Equal("AB-1", (await Service.GetAsync(book.Id)).SerialNumber);
-        Assert.Equal(new[] { "B>C:children", "B>P:children", "C>B:parent", "P>B:parent" }, await Relations(book.Id, names));
+        Assert.Equal(new[] { "B>C:children", "B>C:parent", "P>B:children", "P>B:parent" }, await Relations(book.Id, names));
     }
 
     [Fact]
@@ -54,14 +54,19 @@ public class AccountBookAppServiceTests : IClassFixture<FMTestFixture>
     {
         var names = await Books("P1", "P2", "C1");
         var ids = names.Keys.ToArray();
-        var book = await Service.CreateAsync(new AccountBookCreateDto { Name = "B", ParentsIds = { ids[0] }, ChildrenIds = { ids[2] } });
+        var book = await Service.CreateAsync(new AccountBookCreateDto { Name = "B", ParentsIds = { ids[0], ids[1] }, ChildrenIds = { ids[2] } });
         names[book.Id] = "B";
 
         var updated = await Service.UpdateAsync(book.Id, new AccountBookUpdateDto { Name = "B2", IsActive = true, ParentsIds = { ids[1] }, ChildrenIds = { ids[2] } });
 
         Assert.True(updated.IsActive);
         Assert.Equal("B2", (await Service.GetAsync(book.Id)).Name);
-        Assert.Equal(new[] { "B>C1:children", "B>P2:children", "P2>B:parent" }, await Relations(book.Id, names));
+        Assert.Equal(new[] { "B>C1:children", "B>C1:parent", "P2>B:children", "P2>B:parent" }, await Relations(book.Id, names));
+
+        await Service.UpdateAsync(book.Id, new AccountBookUpdateDto { Name = "B2", ChildrenIds = { ids[2] } });
+        Assert.Equal(new[] { "B>C1:children", "B>C1:parent" }, await Relations(book.Id, names));
+        await Service.UpdateAsync(book.Id, new AccountBookUpdateDto { Name = "B2", ParentsIds = { ids[1] } });
+        Assert.Equal(new[] { "P2>B:children", "P2>B:parent" }, await Relations(book.Id, names));
 
         await Service.UpdateAsync(book.Id, new AccountBookUpdateDto { Name = "B3" });
         Assert.Equal("B3", (await Service.GetAsync(book.Id)).Name);

@@ -34,6 +34,7 @@ public class AccountBookChargeItemMappingsAppServiceTests(FMTestFixture fixture)
         var from = fixture.Events.Count;
         var mapping = await Service.CreateAsync(new() { AccountBookId = b1, ChargeItemId = item.Id, IsMain = true, DisplayOrder = 3 });
         Assert.Equal(existed, await Refused(s => s.CreateAsync(new() { AccountBookId = b1, ChargeItemId = item.Id })));
+        await Service.UpdateAsync(mapping.Id, new() { AccountBookId = b2, ChargeItemId = item.Id, DisplayOrder = 4 });
         await Service.UpdateAsync(mapping.Id, new() { AccountBookId = b2, ChargeItemId = item.Id, DisplayOrder = 5 });
         Assert.Equal("The Account book field is required.", await Refused(s => s.UpdateAsync(mapping.Id, new() { ChargeItemId = item.Id })));
         Assert.Equal("The Charge item field is required.", await Refused(s => s.UpdateAsync(mapping.Id, new() { AccountBookId = b1 })));
@@ -48,8 +49,8 @@ public class AccountBookChargeItemMappingsAppServiceTests(FMTestFixture fixture)
         await Service.DeleteAsync(mapping.Id);
         await Assert.ThrowsAsync<EntityNotFoundException>(() => Service.GetAsync(mapping.Id));
         var events = fixture.Events.Skip(from).ToList();
-        Assert.Equal(new[] { "CreatedEto", "UpdatedEto", "CreatedEto", "DeletedEto" }, events.Select(x => x.GetType().Name[28..]));
-        Assert.Equal(new[] { mapping.Id, mapping.Id, other.Id, mapping.Id }, events.Select(x => Assert.Single((List<AccountBookChargeItemMapping>)((dynamic)x).AccountBookChargeItemMappings).Id));
+        Assert.Equal(new[] { "CreatedEto", "UpdatedEto", "UpdatedEto", "CreatedEto", "DeletedEto" }, events.Select(x => x.GetType().Name[28..]));
+        Assert.Equal(new[] { mapping.Id, mapping.Id, mapping.Id, other.Id, mapping.Id }, events.Select(x => Assert.Single((List<AccountBookChargeItemMapping>)((dynamic)x).AccountBookChargeItemMappings).Id));
     }
 
     [Fact]
@@ -78,9 +79,10 @@ public class AccountBookChargeItemMappingsAppServiceTests(FMTestFixture fixture)
         var row = list.Items[0];
         Assert.Equal(("List book", "Cat LI", "List cash"), (row.AccountBook!.Name, row.ChargeCategory!.Name, row.PaymentMethod!.Name));
         Assert.Equal(users.Select(x => x.Id), new[] { row.Payer, row.Payee, row.OperatorUser, row.Verifier, row.Cashier, row.Clerk, row.AccountingSupervisor }.Select(x => x!.Id));
-        Assert.Equal("Cost", Assert.Single((await Service.GetListAsync(new() { AccountBookId = book, ChargeType = ChargeType.Expenditure })).Items).ChargeItem!.Name);
+        var costs = await Service.GetListAsync(new() { AccountBookId = book, ChargeType = ChargeType.Expenditure });
+        Assert.Equal((1L, "Cost"), (costs.TotalCount, Assert.Single(costs.Items).ChargeItem!.Name));
 
-        var summary = await Service.GetSummaryAsync(new() { AccountBookId = book });
+        var summary = await Service.GetSummaryAsync(new() { AccountBookId = book, SkipCount = 1, MaxResultCount = 1 });
         Assert.Equal((0m, 0m, 80m, 40m, 40m), (summary.AccruedSubTotal, summary.ActualSubTotal, summary.Revenue, summary.Expense, summary.BalanceDue));
         var cash = Assert.Single(summary.AllPaymentMethodCounts);
         Assert.Equal((2, 120m), (cash.Count, cash.Amount));

@@ -56,6 +56,7 @@ public class ChargeItemAppServiceTests(FMTestFixture fixture) : IClassFixture<FM
 
         var second = await Service.CreateAsync(new() { ChargeCategoryId = category.Id });
         await Service.DeleteAsync(first.Id);
+        Assert.Empty(await BookIds(first.Id));
         var third = await Service.CreateAsync(new() { ChargeCategoryId = category.Id });
         Assert.Equal(("CR0002", "CR0003"), (second.SerialNumber, third.SerialNumber));
     }
@@ -77,6 +78,7 @@ public class ChargeItemAppServiceTests(FMTestFixture fixture) : IClassFixture<FM
         Assert.Equal("UB0001", (await Service.UpdateAsync(item.Id, new() { ChargeCategoryId = b.Id })).SerialNumber);
         Assert.Empty(await BookIds(item.Id));
         Assert.Equal(2, Assert.IsType<AccountBookChargeItemMappingDeletedEto>(Assert.Single(fixture.Events.Skip(from))).AccountBookChargeItemMappings.Count);
+        await Assert.ThrowsAsync<UserFriendlyException>(() => Service.UpdateAsync(item.Id, new() { ChargeCategoryId = Guid.Empty }));
     }
 
     [Fact]
@@ -125,7 +127,7 @@ public class ChargeItemAppServiceTests(FMTestFixture fixture) : IClassFixture<FM
             await Service.CreateAsync(new() { Name = "Sum item", ChargeType = type, ChargeCategoryId = category.Id, PaymentMethodId = pm.Id, Accrued = accrued, Actual = actual });
         }
 
-        var all = await Service.GetSummaryAsync(new() { Name = "Sum item" });
+        var all = await Service.GetSummaryAsync(new() { Name = "Sum item", SkipCount = 2 });
         Assert.Equal((0m, 0m, 130m, 30m, 100m), (all.AccruedSubTotal, all.ActualSubTotal, all.Revenue, all.Expense, all.BalanceDue));
         Assert.Equal(new[] { (pm.Id, 3, 160m), (pm.Id, 2, 130m), (pm.Id, 1, 30m) },
             new[] { all.AllPaymentMethodCounts, all.IncomePaymentMethodCounts, all.ExpenditurePaymentMethodCounts }.Select(x => Assert.Single(x)).Select(x => (x.PaymentMethod.Id, x.Count, x.Amount)));

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using OfficeOpenXml;
 using Volo.Abp.Caching;
+using Volo.Abp.Domain.Entities;
 using Xunit;
 using Zaltavan.FM.Payments;
 using Zaltavan.FM.Shared;
@@ -35,8 +36,8 @@ public class ExcelExportTests : IClassFixture<FMTestFixture>
 
         var files = new[]
         {
-            await _fixture.Get<IChargeItemAppService>().GetListToExcelAsync(new GetChargeItemsInput { Name = "Export" }),
-            await _fixture.Get<IAccountBookChargeItemMappingsAppService>().GetListToExcelAsync(new GetAccountBookChargeItemMappingsInput { AccountBookId = book })
+            await _fixture.Get<IChargeItemAppService>().GetListToExcelAsync(new GetChargeItemsInput { Name = "Export", SkipCount = 1 }),
+            await _fixture.Get<IAccountBookChargeItemMappingsAppService>().GetListToExcelAsync(new GetAccountBookChargeItemMappingsInput { AccountBookId = book, SkipCount = 1 })
         };
         foreach (var file in files)
         {
@@ -68,5 +69,9 @@ public class ExcelExportTests : IClassFixture<FMTestFixture>
         var stream = await _fixture.Get<ITempFileAppService>().GetFileWithStreamAsync(new FileDto { FileName = file.FileName, FileType = file.FileType, FileToken = file.FileToken });
         Assert.Equal((file.FileName, Xlsx), (stream.FileName, stream.ContentType));
         Assert.Equal("Operator", Sheet(stream.GetStream()).Cells[1, 10].Value);
+
+        var missing = new FileDto(file.FileName, Xlsx);
+        await Assert.ThrowsAsync<EntityNotFoundException>(() => _fixture.Get<ITempFileAppService>().GetFileWithBytesAsync(missing));
+        await Assert.ThrowsAsync<EntityNotFoundException>(() => _fixture.Get<ITempFileAppService>().GetFileWithStreamAsync(missing));
     }
 }

@@ -68,7 +68,7 @@ public class StatementItemAppServiceTests : IClassFixture<FMTestFixture>
         await Item(statementId, cash, expense, null, 30m);
         await Item(statementId, card, income, 50m, 0m);
 
-        var summary = await Service.GetSummaryAsync(new GetStatementItemsInput { StatementId = statementId });
+        var summary = await Service.GetSummaryAsync(new GetStatementItemsInput { StatementId = statementId, SkipCount = 2 });
 
         Assert.Equal((150m, 30m, 120m), (summary.DebitAmount, summary.CreditAmount, summary.BalanceDue));
         Assert.Equal(new[] { (cash, 2, 130m), (card, 1, 50m) }, summary.AllPaymentMethodCounts.Select(x => (x.PaymentMethod.Id, x.Count, x.Amount)));

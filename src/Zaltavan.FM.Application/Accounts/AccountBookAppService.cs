@@ -112,13 +112,13 @@ public class AccountBookAppService :
                 }
 
                 //避免重复添加下级账套信息
-                exitingRelation = await _accountBookRelationManager.IsExistingAsync(accountBook.Id, pId, AccountBookRelationType.children, CurrentTenant.Id);
+                exitingRelation = await _accountBookRelationManager.IsExistingAsync(pId, accountBook.Id, AccountBookRelationType.children, CurrentTenant.Id);
                 if (!exitingRelation)
                 {
                     var accountBookRelation = new AccountBookRelation(
                         GuidGenerator.Create(),
-                        accountBook.Id, 
-                        pId,
+                        pId, 
+                        accountBook.Id,
                         AccountBookRelationType.children
                     )
                     {
@@ -152,13 +152,13 @@ public class AccountBookAppService :
                 }
 
                 //避免重复添加上级账套信息
-                exitingRelation = await _accountBookRelationManager.IsExistingAsync(cId, accountBook.Id, AccountBookRelationType.parent, CurrentTenant.Id);
+                exitingRelation = await _accountBookRelationManager.IsExistingAsync(accountBook.Id, cId, AccountBookRelationType.parent, CurrentTenant.Id);
                 if (!exitingRelation)
                 {
                     var accountBookRelation = new AccountBookRelation(
                         GuidGenerator.Create(),
-                        cId,
                         accountBook.Id,
+                        cId,
                         AccountBookRelationType.parent
                     )
                     {
@@ -213,13 +213,13 @@ public class AccountBookAppService :
                 }
 
                 //避免重复添加下级账套信息
-                exitingRelation = await _accountBookRelationManager.IsExistingAsync(accountBook.Id, pId, AccountBookRelationType.children, CurrentTenant.Id);
+                exitingRelation = await _accountBookRelationManager.IsExistingAsync(pId, accountBook.Id, AccountBookRelationType.children, CurrentTenant.Id);
                 if (!exitingRelation)
                 {
                     var accountBookRelation = new AccountBookRelation(
                         GuidGenerator.Create(),
-                        accountBook.Id,
                         pId,
+                        accountBook.Id,
                         AccountBookRelationType.children
                     )
                     {
@@ -232,7 +232,7 @@ public class AccountBookAppService :
 
             //2.删除账套关系信息
             var allParentsRelation= await _accountBookRelationRepository.GetQueryableAsync();
-            var notHavedParent = allParentsRelation.Where(x => x.SlaveId == accountBook.Id && x.RelationType == AccountBookRelationType.parent);
+            var notHavedParent = allParentsRelation.Where(x => x.SlaveId == accountBook.Id);
             var notHavedParentList = await AsyncExecuter.ToListAsync(notHavedParent);
             notHavedParentList.ForEach(item=>
             {
@@ -251,12 +251,12 @@ public class AccountBookAppService :
             var notHavedParentList = await AsyncExecuter.ToListAsync(notHavedParent);
             accountBookRelationsToDel.AddRange(notHavedParentList);
 
-            var masterToMeRelations = allParentsRelation.Where(x => x.MasterId==accountBook.Id && x.RelationType == AccountBookRelationType.children);
+            var masterToMeRelations = allParentsRelation.Where(x => x.SlaveId == accountBook.Id && x.RelationType == AccountBookRelationType.parent);
             var masterToMeRelationList = await AsyncExecuter.ToListAsync(masterToMeRelations);
             foreach (var item in masterToMeRelationList)
             {
-                var children = await _accountBookRelationRepository.FirstOrDefaultAsync(x=>x.MasterId == accountBook.Id && x.SlaveId == item.SlaveId
-                 && x.RelationType == AccountBookRelationType.parent);
+                var children = await _accountBookRelationRepository.FirstOrDefaultAsync(x=>x.MasterId == item.MasterId && x.SlaveId == accountBook.Id
+                 && x.RelationType == AccountBookRelationType.children);
                 if (children != null) accountBookRelationsToDel.Add(children);
             }
         }
@@ -284,13 +284,13 @@ public class AccountBookAppService :
                 }
 
                 //避免重复添加上级账套信息
-                exitingRelation = await _accountBookRelationManager.IsExistingAsync(cId, accountBook.Id, AccountBookRelationType.parent, CurrentTenant.Id);
+                exitingRelation = await _accountBookRelationManager.IsExistingAsync(accountBook.Id, cId, AccountBookRelationType.parent, CurrentTenant.Id);
                 if (!exitingRelation)
                 {
                     var accountBookRelation = new AccountBookRelation(
                         GuidGenerator.Create(),
-                        cId,
                         accountBook.Id,
+                        cId,
                         AccountBookRelationType.parent
                     )
                     {
@@ -303,7 +303,7 @@ public class AccountBookAppService :
 
             //2.删除账套关系信息
             var allParentsRelation = await _accountBookRelationRepository.GetQueryableAsync();
-            var notHavedParent = allParentsRelation.Where(x => x.MasterId == accountBook.Id && x.RelationType == AccountBookRelationType.children);
+            var notHavedParent = allParentsRelation.Where(x => x.MasterId == accountBook.Id);
             var notHavedParentList = await AsyncExecuter.ToListAsync(notHavedParent);
             notHavedParentList.ForEach(item =>
             {
@@ -322,12 +322,12 @@ public class AccountBookAppService :
             var notHavedParentList = await AsyncExecuter.ToListAsync(notHavedParent);
             accountBookRelationsToDel.AddRange(notHavedParentList);
 
-            var slaveToMeRelations = allParentsRelation.Where(x => x.SlaveId == accountBook.Id && x.RelationType == AccountBookRelationType.parent);
+            var slaveToMeRelations = allParentsRelation.Where(x => x.MasterId == accountBook.Id && x.RelationType == AccountBookRelationType.children);
             var slaveToMeRelationList = await AsyncExecuter.ToListAsync(slaveToMeRelations);
             foreach (var item in slaveToMeRelationList)
             {
-                var children = await _accountBookRelationRepository.FirstOrDefaultAsync(x => x.MasterId == item.SlaveId && x.SlaveId == accountBook.Id
-                 && x.RelationType == AccountBookRelationType.children);
+                var children = await _accountBookRelationRepository.FirstOrDefaultAsync(x => x.MasterId == accountBook.Id && x.SlaveId == item.SlaveId
+                 && x.RelationType == AccountBookRelationType.parent);
                 if (children != null) accountBookRelationsToDel.Add(children);
             }
         }

@@ -60,6 +60,7 @@ public class StatementItemAppService : ApplicationService, IStatementItemAppServ
     public virtual async Task<StatementItemSummaryDto> GetSummaryAsync(GetStatementItemsInput input)
     {
         input.MaxResultCount = int.MaxValue;
+        input.SkipCount = 0;
         var totalCount = await _statementItemRepository.GetCountAsync(input.FilterText, input.AccountDateMin, input.AccountDateMax, input.TransactionDateMin, input.TransactionDateMax, input.TransactionMethodId, input.VoucherCategoryId, input.VoucherId, input.VoucherNumber, input.TransactionNumber, input.Summary, input.DebitAmountMin, input.DebitAmountMax, input.CreditAmountMin, input.CreditAmountMax, input.BalanceMin, input.BalanceMax, input.TransactionOperatorId, input.StatementId);
         var items = await _statementItemRepository.GetListWithNavigationPropertiesAsync(input.FilterText, input.AccountDateMin, input.AccountDateMax, input.TransactionDateMin, input.TransactionDateMax, input.TransactionMethodId, input.VoucherCategoryId, input.VoucherId, input.VoucherNumber, input.TransactionNumber, input.Summary, input.DebitAmountMin, input.DebitAmountMax, input.CreditAmountMin, input.CreditAmountMax, input.BalanceMin, input.BalanceMax, input.TransactionOperatorId, input.StatementId, input.Sorting, input.MaxResultCount, input.SkipCount);
         foreach (var item in items)

@@ -52,7 +52,7 @@ public class AccountBookChargeItemMappingsAppService : ApplicationService, IAcco
 
     public virtual async Task<PagedResultDto<AccountBookChargeItemMappingWithNavigationPropertiesDto>> GetListAsync(GetAccountBookChargeItemMappingsInput input)
     {
-        var totalCount = await _accountBookChargeItemMappingRepository.GetCountAsync(input.FilterText, input.IsMain, input.DisplayOrderMin, input.DisplayOrderMax, input.AccountBookId, input.ChargeItemId);
+        var totalCount = await _accountBookChargeItemMappingRepository.GetCountAsync(input.FilterText, input.IsMain, input.DisplayOrderMin, input.DisplayOrderMax, input.AccountBookId, input.ChargeItemId, input.Name, input.Alias, input.SerialNumber, input.ChargeType, input.ChargeDateMin, input.ChargeDateMax, input.AccruedMin, input.AccruedMax, input.ActualMin, input.ActualMax, input.Description, input.TransactionNumber, input.TransactionTimeMin, input.TransactionTimeMax, input.IsAccountChecked, input.AccountCheckingTimeMin, input.AccountCheckingTimeMax, input.AccountCheckingNotes, input.PayerId, input.PayeeId, input.OperatorId, input.VerifierId, input.CashierId, input.ClerkId, input.AccountingSupervisorId, input.NegativeId, input.PaymentMethodId, input.ChargeCategoryId);
         var items = await _accountBookChargeItemMappingRepository.GetListWithNavigationPropertiesAsync(input.FilterText, input.IsMain, input.DisplayOrderMin, input.DisplayOrderMax, input.AccountBookId, input.ChargeItemId, input.Name, input.Alias, input.SerialNumber, input.ChargeType, input.ChargeDateMin, input.ChargeDateMax, input.AccruedMin, input.AccruedMax, input.ActualMin, input.ActualMax, input.Description, input.TransactionNumber, input.TransactionTimeMin, input.TransactionTimeMax, input.IsAccountChecked, input.AccountCheckingTimeMin, input.AccountCheckingTimeMax, input.AccountCheckingNotes, input.PayerId, input.PayeeId, input.OperatorId, input.VerifierId, input.CashierId, input.ClerkId, input.AccountingSupervisorId, input.NegativeId, input.PaymentMethodId, input.ChargeCategoryId, input.Sorting, input.MaxResultCount, input.SkipCount);
         var result = ObjectMapper.Map<List<AccountBookChargeItemMappingWithNavigationProperties>, List<AccountBookChargeItemMappingWithNavigationPropertiesDto>>(items);
 
@@ -113,6 +113,7 @@ public class AccountBookChargeItemMappingsAppService : ApplicationService, IAcco
     public virtual async Task<ChargeItemSummaryDto> GetSummaryAsync(GetAccountBookChargeItemMappingsInput input)
     {
         input.MaxResultCount = int.MaxValue;
+        input.SkipCount = 0;
         
         var items = await _accountBookChargeItemMappingRepository.GetListWithNavigationPropertiesAsync(input.FilterText, input.IsMain, input.DisplayOrderMin, input.DisplayOrderMax, input.AccountBookId, input.ChargeItemId, input.Name, input.Alias, input.SerialNumber, input.ChargeType, input.ChargeDateMin, input.ChargeDateMax, input.AccruedMin, input.AccruedMax, input.ActualMin, input.ActualMax, input.Description, input.TransactionNumber, input.TransactionTimeMin, input.TransactionTimeMax, input.IsAccountChecked, input.AccountCheckingTimeMin, input.AccountCheckingTimeMax, input.AccountCheckingNotes, input.PayerId, input.PayeeId, input.OperatorId, input.VerifierId, input.CashierId, input.ClerkId, input.AccountingSupervisorId, input.NegativeId, input.PaymentMethodId, input.ChargeCategoryId, input.Sorting, input.MaxResultCount, input.SkipCount);
         var result = ObjectMapper.Map<List<AccountBookChargeItemMappingWithNavigationProperties>, List<AccountBookChargeItemMappingWithNavigationPropertiesDto>>(items);
@@ -244,6 +245,7 @@ public class AccountBookChargeItemMappingsAppService : ApplicationService, IAcco
     public virtual async Task<FileDto> GetListToExcelAsync(GetAccountBookChargeItemMappingsInput input)
     {
         input.MaxResultCount = int.MaxValue;
+        input.SkipCount = 0;
 
         var items = await _accountBookChargeItemMappingRepository.GetListWithNavigationPropertiesAsync(input.FilterText, input.IsMain, input.DisplayOrderMin, input.DisplayOrderMax, input.AccountBookId, input.ChargeItemId, input.Name, input.Alias, input.SerialNumber, input.ChargeType, input.ChargeDateMin, input.ChargeDateMax, input.AccruedMin, input.AccruedMax, input.ActualMin, input.ActualMax, input.Description, input.TransactionNumber, input.TransactionTimeMin, input.TransactionTimeMax, input.IsAccountChecked, input.AccountCheckingTimeMin, input.AccountCheckingTimeMax, input.AccountCheckingNotes, input.PayerId, input.PayeeId, input.OperatorId, input.VerifierId, input.CashierId, input.ClerkId, input.AccountingSupervisorId, input.NegativeId, input.PaymentMethodId, input.ChargeCategoryId, input.Sorting, input.MaxResultCount, input.SkipCount);
 
@@ -402,7 +404,7 @@ public class AccountBookChargeItemMappingsAppService : ApplicationService, IAcco
         {
             throw new UserFriendlyException(L["The {0} field is required.", L["ChargeItem"]]);
         }
-        if (await _accountBookChargeItemMappingManager.IsExistingAsync(input.AccountBookId, input.ChargeItemId, CurrentTenant.Id))
+        if (await _accountBookChargeItemMappingManager.IsExistingAsync(input.AccountBookId, input.ChargeItemId, CurrentTenant.Id, id))
         {
             throw new UserFriendlyException(L["AccountBookChargeItemMappingExisted"]);
         }

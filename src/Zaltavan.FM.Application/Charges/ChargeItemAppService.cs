@@ -167,6 +167,7 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
     public virtual async Task<ChargeItemSummaryDto> GetSummaryAsync(GetChargeItemsInput input)
     {
         input.MaxResultCount = int.MaxValue;
+        input.SkipCount = 0;
         var items = await _chargeItemRepository.GetListWithNavigationPropertiesAsync(input.FilterText, input.Name, input.Alias, input.SerialNumber, input.ChargeType, input.ChargeDateMin, input.ChargeDateMax, input.AccruedMin, input.AccruedMax, input.ActualMin, input.ActualMax, input.Description, input.TransactionNumber, input.TransactionTimeMin, input.TransactionTimeMax, input.IsAccountChecked, input.AccountCheckingTimeMin, input.AccountCheckingTimeMax, input.AccountCheckingNotes, input.PayerId, input.PayeeId, input.OperatorId, input.VerifierId, input.CashierId, input.ClerkId, input.AccountingSupervisorId, input.NegativeId, input.PaymentMethodId, input.ChargeCategoryId, input.Sorting, input.MaxResultCount, input.SkipCount);
         var itemDtos = ObjectMapper.Map<List<ChargeItemWithNavigationProperties>, List<ChargeItemWithNavigationPropertiesDto>>(items);
 
@@ -315,6 +316,7 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
     public virtual async Task<FileDto> GetListToExcelAsync(GetChargeItemsInput input)
     {
         input.MaxResultCount = int.MaxValue;
+        input.SkipCount = 0;
         var items = await _chargeItemRepository.GetListWithNavigationPropertiesAsync(input.FilterText, input.Name, input.Alias, input.SerialNumber, input.ChargeType, input.ChargeDateMin, input.ChargeDateMax, input.AccruedMin, input.AccruedMax, input.ActualMin, input.ActualMax, input.Description, input.TransactionNumber, input.TransactionTimeMin, input.TransactionTimeMax, input.IsAccountChecked, input.AccountCheckingTimeMin, input.AccountCheckingTimeMax, input.AccountCheckingNotes, input.PayerId, input.PayeeId, input.OperatorId, input.VerifierId, input.CashierId, input.ClerkId, input.AccountingSupervisorId, input.NegativeId, input.PaymentMethodId, input.ChargeCategoryId, input.Sorting, input.MaxResultCount, input.SkipCount);
 
         foreach (var item in items)
@@ -466,14 +468,14 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
 
         //删除费用项组合
         var query = (await _accountBookChargeItemMappingRepository.GetQueryableAsync()).Where(a => a.ChargeItemId == id);
-        var accountBookChargeItemMapping = await AsyncExecuter.FirstOrDefaultAsync(query);
-        if (accountBookChargeItemMapping != null)
+        var accountBookChargeItemMappings = await AsyncExecuter.ToListAsync(query);
+        if (accountBookChargeItemMappings.Count > 0)
         {
-            await _accountBookChargeItemMappingRepository.DeleteAsync(accountBookChargeItemMapping);
+            await _accountBookChargeItemMappingRepository.DeleteManyAsync(accountBookChargeItemMappings);
             await _distributedEventBus.PublishAsync(new AccountBookChargeItemMappingDeletedEto
             {
-                TenantId = accountBookChargeItemMapping.TenantId,
-                AccountBookChargeItemMappings = new List<AccountBookChargeItemMapping> { accountBookChargeItemMapping }
+                TenantId = accountBookChargeItemMappings[0].TenantId,
+                AccountBookChargeItemMappings = accountBookChargeItemMappings
             });
         }
 
@@ -555,12 +557,12 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
 
 
         var chargeItem = await _chargeItemRepository.GetAsync(id);
-        if (chargeItem.ChargeCategoryId == null)
+        if (input.ChargeCategoryId == null)
         {
             throw new UserFriendlyException("The charge category id is null");
         }
 
-        if (chargeItem.ChargeCategoryId == Guid.Empty)
+        if (input.ChargeCategoryId == Guid.Empty)
         {
             throw new UserFriendlyException("The charge category id is null");
         }

@@ -2,6 +2,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Volo.Abp.Caching;
 using Volo.Abp.Content;
+using Volo.Abp.Domain.Entities;
 using Zaltavan.FM.Shared;
 
 namespace Zaltavan.FM.Storage;
@@ -17,7 +18,7 @@ public class TempFileAppService : FMAppService, ITempFileAppService
 
     public async Task<FileDownloadDto> GetFileWithBytesAsync(FileDto file)
     {
-        var fileBytes = await _cache.GetAsync(file.FileToken);
+        var fileBytes = await _cache.GetAsync(file.FileToken) ?? throw new EntityNotFoundException(typeof(FileDto), file.FileToken);
         
         return new FileDownloadDto
         {
@@ -29,7 +30,7 @@ public class TempFileAppService : FMAppService, ITempFileAppService
 
     public async Task<RemoteStreamContent> GetFileWithStreamAsync(FileDto file)
     {
-        var stream = new MemoryStream(await _cache.GetAsync(file.FileToken));
+        var stream = new MemoryStream(await _cache.GetAsync(file.FileToken) ?? throw new EntityNotFoundException(typeof(FileDto), file.FileToken));
         
         return new RemoteStreamContent(
             stream, file.FileName, file.FileType

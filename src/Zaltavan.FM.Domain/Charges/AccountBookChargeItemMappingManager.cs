@@ -13,10 +13,10 @@ public class AccountBookChargeItemMappingManager : DomainService
         _accountBookChargeItemMappingRepository = accountBookChargeItemMappingRepository;
     }
 
-    public virtual async Task<bool> IsExistingAsync(Guid accountBookId, Guid chargeItemId, Guid? tenantId)
+    public virtual async Task<bool> IsExistingAsync(Guid accountBookId, Guid chargeItemId, Guid? tenantId, Guid? excludedId = null)
     {
         var accountBookChargeItemMapping = await _accountBookChargeItemMappingRepository.FirstOrDefaultAsync(x =>
-            x.AccountBookId == accountBookId && x.ChargeItemId == chargeItemId && x.TenantId == tenantId);
+            x.AccountBookId == accountBookId && x.ChargeItemId == chargeItemId && x.TenantId == tenantId && x.Id != excludedId);
 
         return accountBookChargeItemMapping != null;
     }

@@ -78,13 +78,41 @@ public class EfCoreAccountBookChargeItemMappingRepository : EfCoreRepository<FMD
         int? displayOrderMin = null,
         int? displayOrderMax = null,
         Guid? accountBookId = null,
-        Guid? chargeItemId = null)
+        Guid? chargeItemId = null,
+        string? name = null,
+        string? alias = null,
+        string? serialNumber = null,
+        ChargeType? chargeType = null,
+        DateTime? chargeDateMin = null,
+        DateTime? chargeDateMax = null,
+        decimal? accruedMin = null,
+        decimal? accruedMax = null,
+        decimal? actualMin = null,
+        decimal? actualMax = null,
+        string? description = null,
+        string? transactionNumber = null,
+        DateTime? transactionTimeMin = null,
+        DateTime? transactionTimeMax = null,
+        bool? isAccountChecked = null,
+        DateTime? accountCheckingTimeMin = null,
+        DateTime? accountCheckingTimeMax = null,
+        string? accountCheckingNotes = null,
+        Guid? payerId = null,
+        Guid? payeeId = null,
+        Guid? operatorId = null,
+        Guid? verifierId = null,
+        Guid? cashierId = null,
+        Guid? clerkId = null,
+        Guid? accountingSupervisorId = null,
+        Guid? negativeId = null,
+        Guid? paymentMethodId = null,
+        Guid? chargeCategoryId = null)
     {
         var dbContext = await GetDbContextAsync();
         var query = GetQueryForNavigationProperties(
             dbContext,
             ApplyFilter(await GetQueryableAsync(), isMain, displayOrderMin, displayOrderMax, accountBookId, chargeItemId),
-            EfCoreChargeItemRepository.ApplyFilter(dbContext.ChargeItems, filterText));
+            EfCoreChargeItemRepository.ApplyFilter(dbContext.ChargeItems, filterText, name, alias, serialNumber, chargeType, chargeDateMin, chargeDateMax, accruedMin, accruedMax, actualMin, actualMax, description, transactionNumber, transactionTimeMin, transactionTimeMax, isAccountChecked, accountCheckingTimeMin, accountCheckingTimeMax, accountCheckingNotes, payerId, payeeId, operatorId, verifierId, cashierId, clerkId, accountingSupervisorId, negativeId, paymentMethodId, chargeCategoryId));
         return await query.LongCountAsync();
     }
 
