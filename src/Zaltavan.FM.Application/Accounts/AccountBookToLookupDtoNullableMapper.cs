@@ -1,8 +1,6 @@
 using Riok.Mapperly.Abstractions;
 using Volo.Abp.Mapperly;
 using Zaltavan.FM.Shared;
-using Riok.Mapperly.Abstractions;
-using Volo.Abp.Mapperly;
 using System;
 using Zaltavan.FM.Accounts;
 namespace Zaltavan.FM;

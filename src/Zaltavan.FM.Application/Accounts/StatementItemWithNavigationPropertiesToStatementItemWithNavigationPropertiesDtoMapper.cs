@@ -1,7 +1,5 @@
 using Riok.Mapperly.Abstractions;
 using Volo.Abp.Mapperly;
-using Riok.Mapperly.Abstractions;
-using Volo.Abp.Mapperly;
 using Zaltavan.FM.Accounts;
 namespace Zaltavan.FM;
 [Mapper]

@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.Authorization;
 using Zaltavan.FM.Permissions;
 using System.Linq.Dynamic.Core;
 using Volo.Abp.Domain.Entities;
-using Volo.Abp.Application.Dtos;
 
 namespace Zaltavan.FM.Charges;
 
