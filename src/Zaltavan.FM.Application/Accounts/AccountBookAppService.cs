@@ -96,8 +96,8 @@ public class AccountBookAppService :
             foreach (var pId in input.ParentsIds)
             {
                 //避免重复添加上级账套信息
-                var exitingRelation = await _accountBookRelationManager.IsExistingAsync(pId, accountBook.Id, AccountBookRelationType.parent, CurrentTenant.Id);
-                if (!exitingRelation)
+                var existingRelation = await _accountBookRelationManager.IsExistingAsync(pId, accountBook.Id, AccountBookRelationType.parent, CurrentTenant.Id);
+                if (!existingRelation)
                 {
                     var accountBookRelation = new AccountBookRelation(
                     GuidGenerator.Create(),
@@ -112,8 +112,8 @@ public class AccountBookAppService :
                 }
 
                 //避免重复添加下级账套信息
-                exitingRelation = await _accountBookRelationManager.IsExistingAsync(pId, accountBook.Id, AccountBookRelationType.children, CurrentTenant.Id);
-                if (!exitingRelation)
+                existingRelation = await _accountBookRelationManager.IsExistingAsync(pId, accountBook.Id, AccountBookRelationType.children, CurrentTenant.Id);
+                if (!existingRelation)
                 {
                     var accountBookRelation = new AccountBookRelation(
                         GuidGenerator.Create(),
@@ -136,8 +136,8 @@ public class AccountBookAppService :
             foreach (var cId in input.ChildrenIds)
             {
                 //避免重复添加下级账套信息
-                var exitingRelation = await _accountBookRelationManager.IsExistingAsync(accountBook.Id, cId, AccountBookRelationType.children, CurrentTenant.Id);
-                if (!exitingRelation)
+                var existingRelation = await _accountBookRelationManager.IsExistingAsync(accountBook.Id, cId, AccountBookRelationType.children, CurrentTenant.Id);
+                if (!existingRelation)
                 {
                     var accountBookRelation = new AccountBookRelation(
                     GuidGenerator.Create(),
@@ -152,8 +152,8 @@ public class AccountBookAppService :
                 }
 
                 //避免重复添加上级账套信息
-                exitingRelation = await _accountBookRelationManager.IsExistingAsync(accountBook.Id, cId, AccountBookRelationType.parent, CurrentTenant.Id);
-                if (!exitingRelation)
+                existingRelation = await _accountBookRelationManager.IsExistingAsync(accountBook.Id, cId, AccountBookRelationType.parent, CurrentTenant.Id);
+                if (!existingRelation)
                 {
                     var accountBookRelation = new AccountBookRelation(
                         GuidGenerator.Create(),
@@ -197,8 +197,8 @@ public class AccountBookAppService :
             foreach (var pId in input.ParentsIds)
             {
                 //避免重复添加上级账套信息
-                var exitingRelation = await _accountBookRelationManager.IsExistingAsync(pId, accountBook.Id, AccountBookRelationType.parent, CurrentTenant.Id);
-                if (!exitingRelation)
+                var existingRelation = await _accountBookRelationManager.IsExistingAsync(pId, accountBook.Id, AccountBookRelationType.parent, CurrentTenant.Id);
+                if (!existingRelation)
                 {
                     var accountBookRelation = new AccountBookRelation(
                     GuidGenerator.Create(),
@@ -213,8 +213,8 @@ public class AccountBookAppService :
                 }
 
                 //避免重复添加下级账套信息
-                exitingRelation = await _accountBookRelationManager.IsExistingAsync(pId, accountBook.Id, AccountBookRelationType.children, CurrentTenant.Id);
-                if (!exitingRelation)
+                existingRelation = await _accountBookRelationManager.IsExistingAsync(pId, accountBook.Id, AccountBookRelationType.children, CurrentTenant.Id);
+                if (!existingRelation)
                 {
                     var accountBookRelation = new AccountBookRelation(
                         GuidGenerator.Create(),
@@ -268,8 +268,8 @@ public class AccountBookAppService :
             foreach (var cId in input.ChildrenIds)
             {
                 //避免重复添加下级账套信息
-                var exitingRelation = await _accountBookRelationManager.IsExistingAsync(accountBook.Id, cId, AccountBookRelationType.children, CurrentTenant.Id);
-                if (!exitingRelation)
+                var existingRelation = await _accountBookRelationManager.IsExistingAsync(accountBook.Id, cId, AccountBookRelationType.children, CurrentTenant.Id);
+                if (!existingRelation)
                 {
                     var accountBookRelation = new AccountBookRelation(
                     GuidGenerator.Create(),
@@ -284,8 +284,8 @@ public class AccountBookAppService :
                 }
 
                 //避免重复添加上级账套信息
-                exitingRelation = await _accountBookRelationManager.IsExistingAsync(accountBook.Id, cId, AccountBookRelationType.parent, CurrentTenant.Id);
-                if (!exitingRelation)
+                existingRelation = await _accountBookRelationManager.IsExistingAsync(accountBook.Id, cId, AccountBookRelationType.parent, CurrentTenant.Id);
+                if (!existingRelation)
                 {
                     var accountBookRelation = new AccountBookRelation(
                         GuidGenerator.Create(),
@@ -302,10 +302,10 @@ public class AccountBookAppService :
             }
 
             //2.删除账套关系信息
-            var allParentsRelation = await _accountBookRelationRepository.GetQueryableAsync();
-            var notHavedParent = allParentsRelation.Where(x => x.MasterId == accountBook.Id);
-            var notHavedParentList = await AsyncExecuter.ToListAsync(notHavedParent);
-            notHavedParentList.ForEach(item =>
+            var allChildrenRelation = await _accountBookRelationRepository.GetQueryableAsync();
+            var notHavedChild = allChildrenRelation.Where(x => x.MasterId == accountBook.Id);
+            var notHavedChildList = await AsyncExecuter.ToListAsync(notHavedChild);
+            notHavedChildList.ForEach(item =>
             {
                 if (!input.ChildrenIds.Contains(item.SlaveId))
                 {
@@ -317,18 +317,18 @@ public class AccountBookAppService :
         else if (input.ChildrenIds == null || input.ChildrenIds.Count== 0)
         {
             //删除账套关系信息
-            var allParentsRelation = await _accountBookRelationRepository.GetQueryableAsync();
-            var notHavedParent = allParentsRelation.Where(x => x.MasterId == accountBook.Id && x.RelationType == AccountBookRelationType.children);
-            var notHavedParentList = await AsyncExecuter.ToListAsync(notHavedParent);
-            accountBookRelationsToDel.AddRange(notHavedParentList);
+            var allChildrenRelation = await _accountBookRelationRepository.GetQueryableAsync();
+            var notHavedChild = allChildrenRelation.Where(x => x.MasterId == accountBook.Id && x.RelationType == AccountBookRelationType.children);
+            var notHavedChildList = await AsyncExecuter.ToListAsync(notHavedChild);
+            accountBookRelationsToDel.AddRange(notHavedChildList);
 
-            var slaveToMeRelations = allParentsRelation.Where(x => x.MasterId == accountBook.Id && x.RelationType == AccountBookRelationType.children);
+            var slaveToMeRelations = allChildrenRelation.Where(x => x.MasterId == accountBook.Id && x.RelationType == AccountBookRelationType.children);
             var slaveToMeRelationList = await AsyncExecuter.ToListAsync(slaveToMeRelations);
             foreach (var item in slaveToMeRelationList)
             {
-                var children = await _accountBookRelationRepository.FirstOrDefaultAsync(x => x.MasterId == accountBook.Id && x.SlaveId == item.SlaveId
+                var parent = await _accountBookRelationRepository.FirstOrDefaultAsync(x => x.MasterId == accountBook.Id && x.SlaveId == item.SlaveId
                  && x.RelationType == AccountBookRelationType.parent);
-                if (children != null) accountBookRelationsToDel.Add(children);
+                if (parent != null) accountBookRelationsToDel.Add(parent);
             }
         }
 

@@ -129,8 +129,8 @@ public class StatementItemAppService : ApplicationService, IStatementItemAppServ
 
 
 
-        var incomeChargeCategories = await GetChargeCategorieAsync(ChargeType.Income);
-        var expenditureChargeCategories = await GetChargeCategorieAsync(ChargeType.Expenditure);
+        var incomeChargeCategories = await GetChargeCategoriesAsync(ChargeType.Income);
+        var expenditureChargeCategories = await GetChargeCategoriesAsync(ChargeType.Expenditure);
 
         var incomeChargeCategoryAmounts = new List<ChargeCategoryAmountDto>();
         var expenditureChargeCategoryAmounts = new List<ChargeCategoryAmountDto>();
@@ -237,16 +237,16 @@ public class StatementItemAppService : ApplicationService, IStatementItemAppServ
         var queryable = (await _paymentMethodRepository.GetQueryableAsync())
             .OrderBy(pm => pm.DisplayOrder);
 
-        var query = await AsyncExecuter.ToListAsync(queryable);
-        return ObjectMapper.Map<List<PaymentMethod>, List<PaymentMethodDto>>(query);
+        var paymentMethods = await AsyncExecuter.ToListAsync(queryable);
+        return ObjectMapper.Map<List<PaymentMethod>, List<PaymentMethodDto>>(paymentMethods);
     }
 
-    private async Task<List<ChargeCategoryDto>> GetChargeCategorieAsync(ChargeType chargeType)
+    private async Task<List<ChargeCategoryDto>> GetChargeCategoriesAsync(ChargeType chargeType)
     {
         var queryable = (await _chargeCategoryRepository.GetQueryableAsync())
             .Where(x => x.ChargeType == chargeType).OrderBy(x => x.DisplayOrder);
 
-        var query = await AsyncExecuter.ToListAsync(queryable);
-        return ObjectMapper.Map<List<ChargeCategory>, List<ChargeCategoryDto>>(query);
+        var chargeCategories = await AsyncExecuter.ToListAsync(queryable);
+        return ObjectMapper.Map<List<ChargeCategory>, List<ChargeCategoryDto>>(chargeCategories);
     }
 }

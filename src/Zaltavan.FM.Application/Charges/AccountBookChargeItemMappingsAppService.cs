@@ -308,9 +308,9 @@ public class AccountBookChargeItemMappingsAppService : ApplicationService, IAcco
             }
         }
 
-        var rsult = ObjectMapper.Map<List<ChargeItemWithNavigationProperties>, List<ChargeItemWithNavigationPropertiesDto>>(chargeItems);
+        var result = ObjectMapper.Map<List<ChargeItemWithNavigationProperties>, List<ChargeItemWithNavigationPropertiesDto>>(chargeItems);
 
-        return await _chargeItemExcelExporter.ExportToFile(rsult);
+        return await _chargeItemExcelExporter.ExportToFile(result);
     }
 
     public virtual async Task<AccountBookChargeItemMappingWithNavigationPropertiesDto> GetWithNavigationPropertiesAsync(Guid id)
@@ -444,11 +444,11 @@ public class AccountBookChargeItemMappingsAppService : ApplicationService, IAcco
     /// <returns></returns>
     private async Task<List<ChargeCategoryDto>> GetChargeCategoriesAsync(ChargeType chargeType)
     {
-        var queryable = (await _chargeCategoryRepository.GetQueryableAsync()).Where(x => x.ChargeType == chargeType).OrderBy(pm => pm.DisplayOrder);
+        var queryable = (await _chargeCategoryRepository.GetQueryableAsync()).Where(x => x.ChargeType == chargeType).OrderBy(x => x.DisplayOrder);
 
-        var paymentMethods = await AsyncExecuter.ToListAsync(queryable);
+        var chargeCategories = await AsyncExecuter.ToListAsync(queryable);
 
-        return ObjectMapper.Map<List<ChargeCategory>, List<ChargeCategoryDto>>(paymentMethods);
+        return ObjectMapper.Map<List<ChargeCategory>, List<ChargeCategoryDto>>(chargeCategories);
     }
     #endregion
 }

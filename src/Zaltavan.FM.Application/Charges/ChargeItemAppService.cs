@@ -264,15 +264,15 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
         var expenditureCategoryAmounts = new List<ChargeCategoryAmountDto>();
         foreach (var item in incomeChargeCategories)
         {
-            var categorytcount = itemDtos.Count(x => x.ChargeItem.ChargeCategoryId == item.Id && x.ChargeItem.ChargeType == ChargeType.Income);
-            if (categorytcount > 0)
+            var categoryCount = itemDtos.Count(x => x.ChargeItem.ChargeCategoryId == item.Id && x.ChargeItem.ChargeType == ChargeType.Income);
+            if (categoryCount > 0)
             {
                 incomeCategoryAmounts.Add(new ChargeCategoryAmountDto
                 {
                     ChargeCategory = item,
                     ChargeType = ChargeType.Income,
                     Amount = itemDtos.Where(x => x.ChargeItem.ChargeCategoryId == item.Id && x.ChargeItem.ChargeType == ChargeType.Income).Sum(x => (decimal)x.ChargeItem.Actual),
-                    ChargeItemCount = categorytcount
+                    ChargeItemCount = categoryCount
                 });
 
             }
@@ -727,7 +727,7 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
 
         var getAttachmentsInput = new GetAttachmentsInput
         { EntityId = input.EntityId, EntityType = nameof(ChargeItem) };
-        var attachmentdtos = await _attachmentRepository.GetListAsync(
+        var entityAttachments = await _attachmentRepository.GetListAsync(
             getAttachmentsInput.FilterText,
             getAttachmentsInput.Name,
             getAttachmentsInput.Description,
@@ -739,7 +739,7 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
             getAttachmentsInput.DisplayOrderMax,
             getAttachmentsInput.MimeType);
 
-        return ObjectMapper.Map<List<Attachment>, List<AttachmentDto>>(attachmentdtos);
+        return ObjectMapper.Map<List<Attachment>, List<AttachmentDto>>(entityAttachments);
     }
 
 

@@ -5,5 +5,5 @@ using Zaltavan.FM.Shared;
 namespace Zaltavan.FM.Charges.Exporting;
 public interface IChargeItemExcelExporter
 {
-    Task<FileDto> ExportToFile(List<ChargeItemWithNavigationPropertiesDto> students);
+    Task<FileDto> ExportToFile(List<ChargeItemWithNavigationPropertiesDto> chargeItems);
 }
