@@ -47,8 +47,7 @@ public class StatementItemAppService : ApplicationService, IStatementItemAppServ
 
         foreach (var item in items)
         {
-            var user = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.StatementItem.TransactionOperatorId);
-            item.TransactionOperator = user;
+            item.TransactionOperator = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.StatementItem.TransactionOperatorId);
         }
         return new PagedResultDto<StatementItemWithNavigationPropertiesDto>
         {
@@ -65,8 +64,7 @@ public class StatementItemAppService : ApplicationService, IStatementItemAppServ
         var items = await _statementItemRepository.GetListWithNavigationPropertiesAsync(input.FilterText, input.AccountDateMin, input.AccountDateMax, input.TransactionDateMin, input.TransactionDateMax, input.TransactionMethodId, input.VoucherCategoryId, input.VoucherId, input.VoucherNumber, input.TransactionNumber, input.Summary, input.DebitAmountMin, input.DebitAmountMax, input.CreditAmountMin, input.CreditAmountMax, input.BalanceMin, input.BalanceMax, input.TransactionOperatorId, input.StatementId, input.Sorting, input.MaxResultCount, input.SkipCount);
         foreach (var item in items)
         {
-            var user = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.StatementItem.TransactionOperatorId);
-            item.TransactionOperator = user;
+            item.TransactionOperator = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.StatementItem.TransactionOperatorId);
         }
         var result = ObjectMapper.Map<List<StatementItemWithNavigationProperties>, List<StatementItemWithNavigationPropertiesDto>>(items);
 
@@ -165,7 +163,7 @@ public class StatementItemAppService : ApplicationService, IStatementItemAppServ
             }
         }
 
-        StatementItemSummaryDto res = new()
+        return new StatementItemSummaryDto
         {
             DebitAmount = debitAmount,
             CreditAmount = creditAmount,
@@ -178,8 +176,6 @@ public class StatementItemAppService : ApplicationService, IStatementItemAppServ
             IncomeChargeCategoryAmounts = incomeChargeCategoryAmounts,
             ExpenditureChargeCategoryAmounts = expenditureChargeCategoryAmounts,
         };
-
-        return res;
     }
 
     public virtual async Task<StatementItemWithNavigationPropertiesDto> GetWithNavigationPropertiesAsync(Guid id)

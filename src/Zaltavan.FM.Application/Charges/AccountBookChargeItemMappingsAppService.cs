@@ -273,38 +273,31 @@ public class AccountBookChargeItemMappingsAppService : ApplicationService, IAcco
         {            
             if (item.ChargeItem.PayerId != null)
             {
-                var payer = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.PayerId);
-                item.Payer = payer;
+                item.Payer = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.PayerId);
             }
 
             if (item.ChargeItem.PayeeId != null)
             {
-                var payee = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.PayeeId);
-                item.Payee = payee;
+                item.Payee = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.PayeeId);
             }
 
-            var operatorUser = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.OperatorId);
-            item.OperatorUser = operatorUser;
+            item.OperatorUser = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.OperatorId);
 
             if (item.ChargeItem.VerifierId != null)
             {
-                var verifier = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.VerifierId);
-                item.Verifier = verifier;
+                item.Verifier = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.VerifierId);
             }
             if (item.ChargeItem.CashierId != null)
             {
-                var cashier = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.CashierId);
-                item.Cashier = cashier;
+                item.Cashier = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.CashierId);
             }
             if (item.ChargeItem.ClerkId != null)
             {
-                var clerk = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.ClerkId);
-                item.Clerk = clerk;
+                item.Clerk = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.ClerkId);
             }
             if (item.ChargeItem.AccountingSupervisorId != null)
             {
-                var supervisor = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.AccountingSupervisorId);
-                item.AccountingSupervisor = supervisor;
+                item.AccountingSupervisor = await _appUserRepository.FirstOrDefaultAsync(e => e.Id == item.ChargeItem.AccountingSupervisorId);
             }
         }
 

@@ -181,8 +181,8 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
 
         foreach (var item in itemDtos)
         {
-            accruedSubTotal += (decimal)item.ChargeItem.Accrued;
-            actualSubTotal += (decimal)item.ChargeItem.Actual;
+            accruedSubTotal += item.ChargeItem.Accrued;
+            actualSubTotal += item.ChargeItem.Actual;
 
             if (item.ChargeItem.ChargeType == ChargeType.Income)
             {
@@ -223,7 +223,7 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
                 {
                     PaymentMethod = item,
                     Count = allCount,
-                    Amount = itemDtos.Where(x => x.ChargeItem.PaymentMethodId == item.Id).Sum(x => (decimal)x.ChargeItem.Actual)
+                    Amount = itemDtos.Where(x => x.ChargeItem.PaymentMethodId == item.Id).Sum(x => x.ChargeItem.Actual)
                 });
 
             }
@@ -236,7 +236,7 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
                     PaymentMethod = item,
                     ChargeType = ChargeType.Income,
                     Count = incomeCount,
-                    Amount = itemDtos.Where(x => x.ChargeItem.PaymentMethodId == item.Id && x.ChargeItem.ChargeType == ChargeType.Income).Sum(x => (decimal)x.ChargeItem.Actual)
+                    Amount = itemDtos.Where(x => x.ChargeItem.PaymentMethodId == item.Id && x.ChargeItem.ChargeType == ChargeType.Income).Sum(x => x.ChargeItem.Actual)
                 });
 
             }
@@ -249,7 +249,7 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
                     PaymentMethod = item,
                     ChargeType = ChargeType.Expenditure,
                     Count = expenditureCount,
-                    Amount = itemDtos.Where(x => x.ChargeItem.PaymentMethodId == item.Id && x.ChargeItem.ChargeType == ChargeType.Expenditure).Sum(x => (decimal)x.ChargeItem.Actual)
+                    Amount = itemDtos.Where(x => x.ChargeItem.PaymentMethodId == item.Id && x.ChargeItem.ChargeType == ChargeType.Expenditure).Sum(x => x.ChargeItem.Actual)
                 });
 
             }
@@ -271,7 +271,7 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
                 {
                     ChargeCategory = item,
                     ChargeType = ChargeType.Income,
-                    Amount = itemDtos.Where(x => x.ChargeItem.ChargeCategoryId == item.Id && x.ChargeItem.ChargeType == ChargeType.Income).Sum(x => (decimal)x.ChargeItem.Actual),
+                    Amount = itemDtos.Where(x => x.ChargeItem.ChargeCategoryId == item.Id && x.ChargeItem.ChargeType == ChargeType.Income).Sum(x => x.ChargeItem.Actual),
                     ChargeItemCount = categoryCount
                 });
 
@@ -287,7 +287,7 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
                 {
                     ChargeCategory = item,
                     ChargeType = ChargeType.Expenditure,
-                    Amount = itemDtos.Where(x => x.ChargeItem.ChargeCategoryId == item.Id && x.ChargeItem.ChargeType == ChargeType.Expenditure).Sum(x => (decimal)x.ChargeItem.Actual),
+                    Amount = itemDtos.Where(x => x.ChargeItem.ChargeCategoryId == item.Id && x.ChargeItem.ChargeType == ChargeType.Expenditure).Sum(x => x.ChargeItem.Actual),
                     ChargeItemCount = categoryCount
                 });
 
@@ -532,7 +532,6 @@ public class ChargeItemAppService : ApplicationService, IChargeItemAppService
             await CreateAttachmentsAsync(attachmentCreateBulkDto);
         }
 
-        //PATCH: SaveChangesAsync
         await CurrentUnitOfWork.SaveChangesAsync();
 
 

@@ -6,7 +6,7 @@ using Zaltavan.FM.Storage;
 
 namespace Zaltavan.FM.Charges.Exporting;
 
-    public class ChargeItemExcelExporter : EpPlusExcelExporterBase, IChargeItemExcelExporter
+public class ChargeItemExcelExporter : EpPlusExcelExporterBase, IChargeItemExcelExporter
 {
     private readonly ITempFileCacheManager _tempFileCacheManager;
 
