@@ -251,9 +251,7 @@ public class AccountBookAppService :
             var notHavedParentList = await AsyncExecuter.ToListAsync(notHavedParent);
             accountBookRelationsToDel.AddRange(notHavedParentList);
 
-            var masterToMeRelations = allParentsRelation.Where(x => x.SlaveId == accountBook.Id && x.RelationType == AccountBookRelationType.parent);
-            var masterToMeRelationList = await AsyncExecuter.ToListAsync(masterToMeRelations);
-            foreach (var item in masterToMeRelationList)
+            foreach (var item in notHavedParentList)
             {
                 var children = await _accountBookRelationRepository.FirstOrDefaultAsync(x=>x.MasterId == item.MasterId && x.SlaveId == accountBook.Id
                  && x.RelationType == AccountBookRelationType.children);
@@ -322,9 +320,7 @@ public class AccountBookAppService :
             var notHavedChildList = await AsyncExecuter.ToListAsync(notHavedChild);
             accountBookRelationsToDel.AddRange(notHavedChildList);
 
-            var slaveToMeRelations = allChildrenRelation.Where(x => x.MasterId == accountBook.Id && x.RelationType == AccountBookRelationType.children);
-            var slaveToMeRelationList = await AsyncExecuter.ToListAsync(slaveToMeRelations);
-            foreach (var item in slaveToMeRelationList)
+            foreach (var item in notHavedChildList)
             {
                 var parent = await _accountBookRelationRepository.FirstOrDefaultAsync(x => x.MasterId == accountBook.Id && x.SlaveId == item.SlaveId
                  && x.RelationType == AccountBookRelationType.parent);
