@@ -18,7 +18,7 @@ public class TempFileAppService : FMAppService, ITempFileAppService
 
     public async Task<FileDownloadDto> GetFileWithBytesAsync(FileDto file)
     {
-        var fileBytes = await _cache.GetAsync(file.FileToken) ?? throw new EntityNotFoundException(typeof(FileDto), file.FileToken);
+        var fileBytes = await GetContentAsync(file);
         
         return new FileDownloadDto
         {
@@ -30,10 +30,15 @@ public class TempFileAppService : FMAppService, ITempFileAppService
 
     public async Task<RemoteStreamContent> GetFileWithStreamAsync(FileDto file)
     {
-        var stream = new MemoryStream(await _cache.GetAsync(file.FileToken) ?? throw new EntityNotFoundException(typeof(FileDto), file.FileToken));
+        var stream = new MemoryStream(await GetContentAsync(file));
         
         return new RemoteStreamContent(
             stream, file.FileName, file.FileType
         );
+    }
+
+    private async Task<byte[]> GetContentAsync(FileDto file)
+    {
+        return await _cache.GetAsync(file.FileToken) ?? throw new EntityNotFoundException(typeof(FileDto), file.FileToken);
     }
 }
